@@ -11,13 +11,13 @@ namespace Hideout
     /// </summary>
     public class ConfirmationQuitMenu : Menu
     {
-        Gameplay.Gameplay gameplay;
+        Gameplay gameplay;
 
         Button btnYes;
         Button btnNo;
         Label lblQuit;
 
-        public ConfirmationQuitMenu(Core core, Menu parent, Gameplay.Gameplay gameplay)
+        public ConfirmationQuitMenu(Core core, Menu parent, Gameplay gameplay)
             : base(core, parent)
         {
             this.gameplay = gameplay;

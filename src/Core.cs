@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
-using Microsoft.Xna.Framework.Net;
 using System.Runtime.Serialization.Formatters.Soap;
 using Hideout.Bloom;
 using TomShane.Neoforce.Controls;
@@ -216,7 +215,11 @@ namespace Hideout
 
             IsMouseVisible = true;
 
+#if DEBUG
+            SetupDebugWindow();
+#else
             StartGame();
+#endif
             spriteBatch = new SpriteBatch(GraphicsDevice);
 
             Models.LoadDrawableModels(this);

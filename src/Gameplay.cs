@@ -642,7 +642,7 @@ namespace Hideout
 				// find the last kid that was found and can still be rescued
 				foreach (Kid kid in levelState.KidManager.Kids)
 				{
-					if (kid.KidState == Kid.KidStateType.FoundAndCanRescue)
+					if (kid.KidState == Kid.KidStateType.Hiding)
 						kidToAbduct = kid;
 				}
 

@@ -214,7 +214,7 @@ namespace Hideout
         public Kid(Core core, Models.ModelType modelType, Vector3 position, float orientation)
         {
             this.DrawableObject = new DrawableObject(core, modelType);
-            this.DrawableObject.DrawableModel.Model = HModelShared.HModelHelper.ApplyDaylightShader(this.DrawableObject.DrawableModel.Model, 0.5f);
+            this.DrawableObject.DrawableModel.Model = HModelHelper.ApplyDaylightShader(this.DrawableObject.DrawableModel.Model, 0.5f);
             // Must exist before Position is set, because the overridden setters write to the legs.
             legs = new Legs(core, Vector3.Zero);
             Position = position;

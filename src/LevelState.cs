@@ -1,4 +1,3 @@
-using Hideout.Models;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;

@@ -130,7 +130,7 @@ namespace Hideout.Intro
             // Boy gets the boy texture and any other BoxArt value gets the girl texture. Every
             // effect on every player mesh must expose a "DiffuseMap" parameter, or the lookup
             // below has nothing to set.
-            Texture2D tex = PlayerInfo.BoxArt == PlayerInfo.BoxArtEnum.Boy ? Textures.Tx2DiffuseMapPlayerBoy : Textures.Tx2DiffuseMapPlayerGirl;
+            Texture2D tex = PlayerInfo.BoxArt == PlayerInfo.BoxArtType.Boy ? Textures.Tx2DiffuseMapPlayerBoy : Textures.Tx2DiffuseMapPlayerGirl;
             foreach (ModelMesh mesh in player.DrawableObject.DrawableModel.Model.Meshes)
             {
                 foreach (Effect effect in mesh.Effects)
@@ -339,7 +339,7 @@ namespace Hideout.Intro
             // intro's components are removed.
             introHUD.OnFinishedFadingOut -= new EventHandler(introHUD_OnFinishedFadingOut);
             Close();
-            core.Components.Add(new Gameplay.Gameplay(core));
+            core.Components.Add(new Gameplay(core));
         }
 
         /// <summary>
