@@ -15,7 +15,7 @@ namespace Hideout
         /// How far, centre to centre on the ground, a hiding kid may be from the box and still be
         /// rescued.
         /// </summary>
-        private const float rescueRange = 25f;
+        private const float rescueRange = 20f;
         #endregion
 
         #region Game objects

@@ -7,6 +7,8 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using TomShane.Neoforce.Controls;
+using EventHandler = System.EventHandler;
+using EventArgs = System.EventArgs;
 
 namespace Hideout
 {

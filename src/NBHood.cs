@@ -156,7 +156,7 @@ namespace Hideout {
 			nbHoodFilePaths = new Dictionary<NBHoodType,string>();
 			// This is the list of actual files that can be loaded in the game and
 			// mapped from the NBHoodType.
-			nbHoodFilePaths.Add(NBHoodType.Level1, "Content\\Maps\\AlphaTest.xml");
+			nbHoodFilePaths.Add(NBHoodType.Level1, "Content\\Maps\\AlphaTest.xml".Replace('\\', Path.DirectorySeparatorChar));
 
 			//setup the skybox of our scene
 			skybox = new DrawableModel(core, core.Content.Load<Model>("Models\\Other\\skybox"), Models.ModelType.otr_skybox);

@@ -1,0 +1,28 @@
+// Replacement for Neoforce Controls: enums for anchoring, text alignment and image sizing
+using System;
+
+namespace TomShane.Neoforce.Controls
+{
+    [Flags]
+    public enum Anchors
+    {
+        None = 0,
+        Left = 1,
+        Top = 2,
+        Right = 4,
+        Bottom = 8
+    }
+
+    public enum Alignment
+    {
+        TopLeft, TopCenter, TopRight,
+        MiddleLeft, MiddleCenter, MiddleRight,
+        BottomLeft, BottomCenter, BottomRight
+    }
+
+    public enum SizeMode
+    {
+        Normal,
+        Stretched
+    }
+}

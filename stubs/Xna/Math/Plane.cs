@@ -1,0 +1,50 @@
+// Stand-in for the XNA Framework 3.1: Plane (Normal . p + D = 0; Front is the side the normal points to).
+using System;
+
+namespace Microsoft.Xna.Framework
+{
+    [Serializable]
+    public struct Plane : IEquatable<Plane>
+    {
+        public Vector3 Normal;
+        public float D;
+
+        public Plane(Vector3 normal, float d) { Normal = normal; D = d; }
+        public Plane(float a, float b, float c, float d) { Normal = new Vector3(a, b, c); D = d; }
+
+        public void Normalize()
+        {
+            float factor = 1f / Normal.Length();
+            Normal *= factor;
+            D *= factor;
+        }
+
+        public float DotCoordinate(Vector3 value) { return Vector3.Dot(Normal, value) + D; }
+        public float DotNormal(Vector3 value) { return Vector3.Dot(Normal, value); }
+
+        public PlaneIntersectionType Intersects(BoundingBox box)
+        {
+            // The box corners farthest along and against the normal.
+            Vector3 far = new Vector3(Normal.X >= 0 ? box.Max.X : box.Min.X, Normal.Y >= 0 ? box.Max.Y : box.Min.Y, Normal.Z >= 0 ? box.Max.Z : box.Min.Z);
+            Vector3 near = new Vector3(Normal.X >= 0 ? box.Min.X : box.Max.X, Normal.Y >= 0 ? box.Min.Y : box.Max.Y, Normal.Z >= 0 ? box.Min.Z : box.Max.Z);
+            if (DotCoordinate(near) > 0) return PlaneIntersectionType.Front;
+            if (DotCoordinate(far) < 0) return PlaneIntersectionType.Back;
+            return PlaneIntersectionType.Intersecting;
+        }
+
+        public PlaneIntersectionType Intersects(BoundingSphere sphere)
+        {
+            float distance = DotCoordinate(sphere.Center);
+            if (distance > sphere.Radius) return PlaneIntersectionType.Front;
+            if (distance < -sphere.Radius) return PlaneIntersectionType.Back;
+            return PlaneIntersectionType.Intersecting;
+        }
+
+        public static bool operator ==(Plane a, Plane b) { return a.Normal == b.Normal && a.D == b.D; }
+        public static bool operator !=(Plane a, Plane b) { return !(a == b); }
+        public bool Equals(Plane other) { return this == other; }
+        public override bool Equals(object obj) { return obj is Plane && this == (Plane)obj; }
+        public override int GetHashCode() { return Normal.GetHashCode() ^ D.GetHashCode(); }
+        public override string ToString() { return "{Normal:" + Normal + " D:" + D + "}"; }
+    }
+}
