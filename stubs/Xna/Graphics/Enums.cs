@@ -1,6 +1,4 @@
 // Stand-in for the XNA Framework 3.1: the graphics enumerations the game uses.
-using System;
-
 namespace Microsoft.Xna.Framework.Graphics
 {
     public enum Blend
@@ -74,13 +72,5 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         None = 0,
         SaveState = 1
-    }
-
-    [Flags]
-    public enum SpriteEffects
-    {
-        None = 0,
-        FlipHorizontally = 1,
-        FlipVertically = 256
     }
 }
