@@ -454,13 +454,13 @@ namespace Hideout
 
         private void resetRotationButton_Click(object sender, EventArgs e)
         {
-            // The viewer resets first, then the boxes are unchecked, and their handlers push false
-            // back to the viewer for each axis.
-            modelViewer.ResetRotations();
+            // The boxes are unchecked first and their handlers push false back to the viewer;
+            // the viewer resets last, so the Backwards handler cannot flip the reset speed.
             rotateXCheckBox.Checked = false;
             rotateYCheckBox.Checked = false;
             rotateZCheckBox.Checked = false;
             rotateBackwardsCheckBox.Checked = false;
+            modelViewer.ResetRotations();
 
         }
 

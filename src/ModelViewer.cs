@@ -320,6 +320,7 @@ namespace Hideout
 
             //Notify GuiModelViewer that the list has changed
             guiModelViewer.PopulateAnimationComboBox();
+            guiModelViewer.UpdateLoopCheckBox();
         }
         
         /// <summary>
