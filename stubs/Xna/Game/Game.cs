@@ -19,7 +19,6 @@ namespace Microsoft.Xna.Framework
     /// window is closed. Tick() runs one frame; called without Run() it first does the same
     /// start-up (window, device, Initialize), so a game can be driven a frame at a time.
     /// With IsFixedTimeStep each Tick advances game time by exactly TargetElapsedTime.
-    /// Without an X display the game runs without a window (drawing still goes to the back buffer).
     /// </summary>
     public class Game : IDisposable
     {
@@ -45,13 +44,10 @@ namespace Microsoft.Xna.Framework
             content = new ContentManager(services);
             IsFixedTimeStep = true;
             TargetElapsedTime = TimeSpan.FromTicks(166667);
-            form = GameForm.TryCreate();
-            if (form != null)
-            {
-                form.Activated += delegate { active = true; };
-                form.Deactivate += delegate { active = false; };
-                form.FormClosed += delegate { exitRequested = true; };
-            }
+            form = new GameForm();
+            form.Activated += delegate { active = true; };
+            form.Deactivate += delegate { active = false; };
+            form.FormClosed += delegate { exitRequested = true; };
             window = new GameWindow(form);
         }
 
@@ -84,10 +80,10 @@ namespace Microsoft.Xna.Framework
             get { return window; }
         }
 
-        /// <summary>Whether the window has the focus (always true without a window).</summary>
+        /// <summary>Whether the window has the focus.</summary>
         public bool IsActive
         {
-            get { return form == null || active; }
+            get { return active; }
         }
 
         public bool IsMouseVisible
@@ -100,7 +96,7 @@ namespace Microsoft.Xna.Framework
                     return;
                 }
                 mouseVisible = value;
-                if (form != null && started)
+                if (started)
                 {
                     form.ShowCursor(value);
                 }
@@ -117,13 +113,10 @@ namespace Microsoft.Xna.Framework
             TimeSpan nextFrame = clock.Elapsed;
             while (!exitRequested)
             {
-                if (form != null)
+                Application.DoEvents();
+                if (exitRequested || form.IsDisposed)
                 {
-                    Application.DoEvents();
-                    if (exitRequested || form.IsDisposed)
-                    {
-                        break;
-                    }
+                    break;
                 }
 
                 // Paced like a 60 Hz display (or TargetElapsedTime with a fixed time step).
@@ -171,10 +164,7 @@ namespace Microsoft.Xna.Framework
             GameTime gameTime = new GameTime(totalRealTime, elapsedReal, totalGameTime, elapsedGame, false);
 
             Update(gameTime);
-            if (form != null)
-            {
-                form.InputSeen();
-            }
+            form.InputSeen();
             if (exitRequested)
             {
                 if (!running)
@@ -208,12 +198,9 @@ namespace Microsoft.Xna.Framework
             {
                 graphicsManager.ApplyChanges();
             }
-            if (form != null)
-            {
-                form.Show();
-                form.ShowCursor(mouseVisible);
-                Application.DoEvents();
-            }
+            form.Show();
+            form.ShowCursor(mouseVisible);
+            Application.DoEvents();
             clock.Start();
 
             Initialize();
@@ -295,7 +282,7 @@ namespace Microsoft.Xna.Framework
 
         private void CloseWindow()
         {
-            if (form != null && !form.IsDisposed)
+            if (!form.IsDisposed)
             {
                 form.ShowCursor(true);
                 form.Close();

@@ -12,7 +12,6 @@ namespace Microsoft.Xna.Framework
 {
     internal class GameForm : Form
     {
-        private static bool noDisplay;
         private bool left, right, middle, cursorHidden;
         private MouseButtons buttonsPressedThisFrame, buttonsReleasedLater;
         private int wheel, mouseX, mouseY;
@@ -22,30 +21,7 @@ namespace Microsoft.Xna.Framework
         /// <summary>The back buffer shown in the window.</summary>
         internal Bitmap Picture;
 
-        internal static bool HasDisplay
-        {
-            get { return !noDisplay; }
-        }
-
-        /// <summary>A new window, or null when there is no display to open it on.</summary>
-        internal static GameForm TryCreate()
-        {
-            if (noDisplay)
-            {
-                return null;
-            }
-            try
-            {
-                return new GameForm();
-            }
-            catch (Exception)
-            {
-                noDisplay = true;
-                return null;
-            }
-        }
-
-        private GameForm()
+        internal GameForm()
         {
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.Opaque, true);
             KeyPreview = true;

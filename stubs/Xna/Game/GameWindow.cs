@@ -21,10 +21,7 @@ namespace Microsoft.Xna.Framework
             set
             {
                 title = value ?? "";
-                if (form != null)
-                {
-                    form.Text = title;
-                }
+                form.Text = title;
             }
         }
     }

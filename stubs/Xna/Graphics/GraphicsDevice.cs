@@ -80,7 +80,7 @@ namespace Microsoft.Xna.Framework.Graphics
             viewport.Height = parameters.BackBufferHeight;
             Viewport = viewport;
 
-            if (form != null && !form.IsDisposed)
+            if (!form.IsDisposed)
             {
                 form.Picture = backBuffer;
                 form.ClientSize = new Size(parameters.BackBufferWidth, parameters.BackBufferHeight);
@@ -99,10 +99,7 @@ namespace Microsoft.Xna.Framework.Graphics
         /// <summary>Shows the back buffer in the window.</summary>
         public void Present()
         {
-            if (form != null)
-            {
-                form.ShowPicture();
-            }
+            form.ShowPicture();
         }
 
         public void Dispose()
@@ -176,23 +173,13 @@ namespace Microsoft.Xna.Framework.Graphics
             get { return defaultAdapter; }
         }
 
-        /// <summary>The primary screen (1280x720 when there is no display).</summary>
+        /// <summary>The primary screen.</summary>
         public DisplayMode CurrentDisplayMode
         {
             get
             {
-                if (GameForm.HasDisplay)
-                {
-                    try
-                    {
-                        System.Drawing.Rectangle bounds = Screen.PrimaryScreen.Bounds;
-                        return new DisplayMode(bounds.Width, bounds.Height);
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-                return new DisplayMode(1280, 720);
+                System.Drawing.Rectangle bounds = Screen.PrimaryScreen.Bounds;
+                return new DisplayMode(bounds.Width, bounds.Height);
             }
         }
 
