@@ -30,14 +30,6 @@ namespace HModelShared
 
         #region Properties
         /// <summary>
-        /// The clip being played, or null before the first StartClip.
-        /// </summary>
-        public AnimationClip CurrentClip
-        {
-            get { return currentClip; }
-        }
-
-        /// <summary>
         /// How far into the current clip the player is.
         /// </summary>
         public TimeSpan CurrentTime

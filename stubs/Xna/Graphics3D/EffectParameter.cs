@@ -61,37 +61,6 @@ namespace Microsoft.Xna.Framework.Graphics
             this.value = value;
         }
 
-        public float GetValueSingle()
-        {
-            return value is float ? (float)value : 0f;
-        }
-
-        public Vector3 GetValueVector3()
-        {
-            return value is Vector3 ? (Vector3)value : new Vector3();
-        }
-
-        public Vector4 GetValueVector4()
-        {
-            return value is Vector4 ? (Vector4)value : new Vector4();
-        }
-
-        public Matrix GetValueMatrix()
-        {
-            return value is Matrix ? (Matrix)value : new Matrix();
-        }
-
-        public Matrix[] GetValueMatrixArray(int count)
-        {
-            Matrix[] result = new Matrix[count];
-            Matrix[] matrices = value as Matrix[];
-            if (matrices != null)
-            {
-                System.Array.Copy(matrices, result, System.Math.Min(count, matrices.Length));
-            }
-            return result;
-        }
-
         public Texture2D GetValueTexture2D()
         {
             return value as Texture2D;
