@@ -12,15 +12,13 @@ namespace Hideout.Tests
     /// <summary>Jobs 8-10: game over, a new high score, the crash screen.</summary>
     public class EndJobTests
     {
-        /// <summary>Main menu -> Start Game -> boy box -> intro skipped with Space -> the level plays.</summary>
+        /// <summary>Main menu -> Start Game -> boy box -> intro skipped -> the level plays.</summary>
         internal static Gameplay ToGameplay(GameDriver game)
         {
             game.StartToMainMenu();
-            game.Click(GameDriver.Button(game.Find<MainMenu>(), "Start Game"));
-            game.Click(GameDriver.Field<Neo.ImageBox>(game.Find<StartGameMenu>(), "imgBoy"));
-            game.Press(Keys.Space);
-            game.Until(() => game.Find<Gameplay>() != null && game.Find<Gameplay>().GameplayState == Gameplay.GameplayStateType.Playing, 400);
-            return game.Find<Gameplay>();
+            Gameplay gameplay = PlayJobTests.Play(game);
+            game.Until(() => gameplay.GameplayState == Gameplay.GameplayStateType.Playing, 400);
+            return gameplay;
         }
 
         /// <summary>Lets the countdown run out in long (500 ms) frames until a menu of type T is up.</summary>

@@ -136,7 +136,8 @@ namespace Hideout.Tests
             Tick();
         }
 
-        private void WindowEvent(string name, System.EventArgs args)
+        /// <summary>Raises one of the game window's own events (keys, mouse, focus).</summary>
+        public void WindowEvent(string name, System.EventArgs args)
         {
             Form form = Core.form;
             typeof(Form).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null,

@@ -26,13 +26,6 @@ namespace Hideout.Tests
             return game.Find<Gameplay>();
         }
 
-        // Raises one of the game window's own events (keys, focus).
-        internal static void FormEvent(GameDriver game, string name, EventArgs args)
-        {
-            typeof(Form).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null)
-                .Invoke(game.Core.form, new object[] { args });
-        }
-
         private static object BoxArt()
         {
             return Models.drawableModels[Models.ModelType.otr_box].Model.Meshes[0].Effects[0].Parameters["DiffuseMap"].GetValueTexture2D();
@@ -135,10 +128,10 @@ namespace Hideout.Tests
                 game.Click(GameDriver.Button(pause, "Resume"));
                 Assert.True(pause.Closed && play.GameplayState == State.Playing);
 
-                FormEvent(game, "OnDeactivate", EventArgs.Empty);
+                game.WindowEvent("OnDeactivate", EventArgs.Empty);
                 game.Tick();
                 Assert.Equal(State.Paused, play.GameplayState);
-                FormEvent(game, "OnActivated", EventArgs.Empty);
+                game.WindowEvent("OnActivated", EventArgs.Empty);
                 game.Press(Keys.Escape);
                 Assert.True(game.Find<PauseMenu>() == null && play.GameplayState == State.Playing);
 

@@ -106,12 +106,12 @@ namespace Hideout.Tests
             GameDriver.Run(game =>
             {
                 Func<bool> tape = () => InputKeys.ButtonPress(InputKeys.PlayerActions.UseTape);
-                PlayJobTests.FormEvent(game.Start(), "OnKeyDown", new KeyEventArgs(Keys.D1));
+                game.Start().WindowEvent("OnKeyDown", new KeyEventArgs(Keys.D1));
                 game.Tick();
                 Assert.True(tape());
                 game.Tick();
                 Assert.False(tape());
-                PlayJobTests.FormEvent(game, "OnKeyUp", new KeyEventArgs(Keys.D1));
+                game.WindowEvent("OnKeyUp", new KeyEventArgs(Keys.D1));
                 game.Tick();
                 Assert.False(tape() || InputKeys.IsDisconnected());
             });
