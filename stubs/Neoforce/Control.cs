@@ -119,11 +119,6 @@ namespace TomShane.Neoforce.Controls
             }
         }
 
-        public void Show()
-        {
-            Visible = true;
-        }
-
         public void Hide()
         {
             Visible = false;

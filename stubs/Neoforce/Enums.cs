@@ -6,10 +6,8 @@ namespace TomShane.Neoforce.Controls
     [Flags]
     public enum Anchors
     {
-        None = 0,
         Left = 1,
         Top = 2,
-        Right = 4,
         Bottom = 8
     }
 

@@ -18,7 +18,6 @@ namespace Microsoft.Xna.Framework.Audio
         /// <summary>Made by the content loader from a .wav asset.</summary>
         internal SoundEffect(string name) { this.name = name; }
 
-        public string Name { get { return name; } }
         public bool IsDisposed { get; private set; }
 
         /// <summary>Fire and forget; silent here.</summary>
@@ -31,27 +30,12 @@ namespace Microsoft.Xna.Framework.Audio
 
     public sealed class SoundEffectInstance : IDisposable
     {
-        private float volume = 1f;
-
         internal SoundEffectInstance() { State = SoundState.Stopped; }
 
         public SoundState State { get; private set; }
-        public bool IsLooped { get; set; }
         public bool IsDisposed { get; private set; }
 
-        public float Volume
-        {
-            get { return volume; }
-            set
-            {
-                if (value < 0f || value > 1f) throw new ArgumentOutOfRangeException("value");
-                volume = value;
-            }
-        }
-
         public void Play() { State = SoundState.Playing; }
-        public void Pause() { if (State == SoundState.Playing) State = SoundState.Paused; }
-        public void Resume() { if (State == SoundState.Paused) State = SoundState.Playing; }
         public void Stop() { State = SoundState.Stopped; }
 
         public void Dispose() { State = SoundState.Stopped; IsDisposed = true; }

@@ -5,10 +5,6 @@ namespace Microsoft.Xna.Framework.Content
 {
     public class ContentLoadException : Exception
     {
-        public ContentLoadException()
-        {
-        }
-
         public ContentLoadException(string message)
             : base(message)
         {

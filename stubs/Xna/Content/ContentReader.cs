@@ -75,13 +75,6 @@ namespace Microsoft.Xna.Framework.Content
             return new Vector3(f[0], f[1], f[2]);
         }
 
-        public Vector4 ReadVector4()
-        {
-            XElement element = NextElement();
-            float[] f = ParseFloats(element, 4);
-            return new Vector4(f[0], f[1], f[2], f[3]);
-        }
-
         public Matrix ReadMatrix()
         {
             XElement element = NextElement();

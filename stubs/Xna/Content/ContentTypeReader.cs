@@ -13,11 +13,6 @@ namespace Microsoft.Xna.Framework.Content
             this.targetType = targetType;
         }
 
-        public Type TargetType
-        {
-            get { return targetType; }
-        }
-
         protected internal abstract object Read(ContentReader input, object existingInstance);
     }
 

@@ -75,11 +75,6 @@ namespace Microsoft.Xna.Framework
             }
         }
 
-        public GameWindow Window
-        {
-            get { return window; }
-        }
-
         /// <summary>Whether the window has the focus.</summary>
         public bool IsActive
         {

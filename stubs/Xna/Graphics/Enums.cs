@@ -5,14 +5,8 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         Zero = 1,
         One = 2,
-        SourceColor = 3,
-        InverseSourceColor = 4,
         SourceAlpha = 5,
-        InverseSourceAlpha = 6,
-        DestinationAlpha = 7,
-        InverseDestinationAlpha = 8,
-        DestinationColor = 9,
-        InverseDestinationColor = 10
+        InverseSourceAlpha = 6
     }
 
     public enum CullMode
@@ -31,18 +25,13 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public enum MultiSampleType
     {
-        None = 0,
-        NonMaskable = 1,
         TwoSamples = 2,
-        FourSamples = 4,
-        EightSamples = 8
+        FourSamples = 4
     }
 
     public enum SurfaceFormat
     {
-        Unknown = -1,
-        Color = 1,
-        Bgr32 = 2
+        Color = 1
     }
 
     public enum RenderTargetUsage

@@ -66,11 +66,6 @@ namespace Microsoft.Xna.Framework.Graphics
             this.currentTechnique = techniqueList.Count > 0 ? techniqueList[0] : null;
         }
 
-        public GraphicsDevice GraphicsDevice
-        {
-            get { return graphicsDevice; }
-        }
-
         public EffectParameterCollection Parameters
         {
             get { return parameters; }

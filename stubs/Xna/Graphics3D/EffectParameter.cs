@@ -81,11 +81,6 @@ namespace Microsoft.Xna.Framework.Graphics
             }
         }
 
-        public int Count
-        {
-            get { return parameters.Count; }
-        }
-
         /// <summary>
         /// The parameter with this name, or null when the effect has none.
         /// </summary>

@@ -34,11 +34,6 @@ namespace Microsoft.Xna.Framework.Graphics
             }
         }
 
-        public int Count
-        {
-            get { return techniques.Count; }
-        }
-
         /// <summary>
         /// The technique with this name, or null when the effect has none.
         /// </summary>

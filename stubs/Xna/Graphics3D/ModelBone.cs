@@ -20,11 +20,6 @@ namespace Microsoft.Xna.Framework.Graphics
             get { return index; }
         }
 
-        public string Name
-        {
-            get { return name; }
-        }
-
         public ModelBone Parent
         {
             get { return parent; }

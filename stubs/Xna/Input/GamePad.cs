@@ -37,8 +37,6 @@ namespace Microsoft.Xna.Framework.Input
     {
         private readonly Buttons down;
 
-        public GamePadButtons(Buttons buttons) { down = buttons; }
-
         private ButtonState Of(Buttons button) { return (down & button) != 0 ? ButtonState.Pressed : ButtonState.Released; }
 
         public ButtonState A { get { return Of(Input.Buttons.A); } }
@@ -47,7 +45,6 @@ namespace Microsoft.Xna.Framework.Input
         public ButtonState Y { get { return Of(Input.Buttons.Y); } }
         public ButtonState Back { get { return Of(Input.Buttons.Back); } }
         public ButtonState Start { get { return Of(Input.Buttons.Start); } }
-        public ButtonState BigButton { get { return Of(Input.Buttons.BigButton); } }
         public ButtonState LeftShoulder { get { return Of(Input.Buttons.LeftShoulder); } }
         public ButtonState RightShoulder { get { return Of(Input.Buttons.RightShoulder); } }
         public ButtonState LeftStick { get { return Of(Input.Buttons.LeftStick); } }
@@ -57,11 +54,6 @@ namespace Microsoft.Xna.Framework.Input
     public struct GamePadDPad
     {
         private readonly ButtonState up, down, left, right;
-
-        public GamePadDPad(ButtonState upValue, ButtonState downValue, ButtonState leftValue, ButtonState rightValue)
-        {
-            up = upValue; down = downValue; left = leftValue; right = rightValue;
-        }
 
         public ButtonState Up { get { return up; } }
         public ButtonState Down { get { return down; } }
@@ -73,8 +65,6 @@ namespace Microsoft.Xna.Framework.Input
     {
         private readonly Vector2 left, right;
 
-        public GamePadThumbSticks(Vector2 leftThumbstick, Vector2 rightThumbstick) { left = leftThumbstick; right = rightThumbstick; }
-
         public Vector2 Left { get { return left; } }
         public Vector2 Right { get { return right; } }
     }
@@ -82,8 +72,6 @@ namespace Microsoft.Xna.Framework.Input
     public struct GamePadTriggers
     {
         private readonly float left, right;
-
-        public GamePadTriggers(float leftTrigger, float rightTrigger) { left = leftTrigger; right = rightTrigger; }
 
         public float Left { get { return left; } }
         public float Right { get { return right; } }

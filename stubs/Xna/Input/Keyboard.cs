@@ -8,13 +8,6 @@ namespace Microsoft.Xna.Framework.Input
         // One bit per key code 0..255.
         private ulong bits0, bits1, bits2, bits3;
 
-        public KeyboardState(params Keys[] keys)
-        {
-            bits0 = bits1 = bits2 = bits3 = 0;
-            if (keys != null)
-                foreach (Keys key in keys) Set(key, true);
-        }
-
         internal void Set(Keys key, bool down)
         {
             int code = (int)key;
@@ -39,8 +32,6 @@ namespace Microsoft.Xna.Framework.Input
 
         public bool IsKeyUp(Keys key) { return !IsKeyDown(key); }
 
-        public KeyState this[Keys key] { get { return IsKeyDown(key) ? KeyState.Down : KeyState.Up; } }
-
         public Keys[] GetPressedKeys()
         {
             List<Keys> pressed = new List<Keys>();
@@ -48,14 +39,6 @@ namespace Microsoft.Xna.Framework.Input
                 if (IsKeyDown((Keys)code)) pressed.Add((Keys)code);
             return pressed.ToArray();
         }
-
-        public static bool operator ==(KeyboardState a, KeyboardState b)
-        {
-            return a.bits0 == b.bits0 && a.bits1 == b.bits1 && a.bits2 == b.bits2 && a.bits3 == b.bits3;
-        }
-        public static bool operator !=(KeyboardState a, KeyboardState b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is KeyboardState && this == (KeyboardState)obj; }
-        public override int GetHashCode() { return (bits0 ^ bits1 ^ bits2 ^ bits3).GetHashCode(); }
     }
 
     public static class Keyboard
@@ -63,7 +46,6 @@ namespace Microsoft.Xna.Framework.Input
         private static KeyboardState current;
 
         public static KeyboardState GetState() { return current; }
-        public static KeyboardState GetState(PlayerIndex playerIndex) { return current; }
 
         /// <summary>Called by the game window on KeyDown/KeyUp with (Keys)(int)e.KeyCode.</summary>
         internal static void SetKey(Keys key, bool down)

@@ -22,21 +22,7 @@ namespace Microsoft.Xna.Framework.Input
 
         public int X { get { return x; } }
         public int Y { get { return y; } }
-        public int ScrollWheelValue { get { return scrollWheelValue; } }
         public ButtonState LeftButton { get { return leftButton; } }
-        public ButtonState MiddleButton { get { return middleButton; } }
-        public ButtonState RightButton { get { return rightButton; } }
-        public ButtonState XButton1 { get { return xButton1; } }
-        public ButtonState XButton2 { get { return xButton2; } }
-
-        public static bool operator ==(MouseState a, MouseState b)
-        {
-            return a.x == b.x && a.y == b.y && a.scrollWheelValue == b.scrollWheelValue && a.leftButton == b.leftButton &&
-                   a.middleButton == b.middleButton && a.rightButton == b.rightButton && a.xButton1 == b.xButton1 && a.xButton2 == b.xButton2;
-        }
-        public static bool operator !=(MouseState a, MouseState b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is MouseState && this == (MouseState)obj; }
-        public override int GetHashCode() { return x ^ (y << 12) ^ (scrollWheelValue << 24) ^ ((int)leftButton << 1) ^ ((int)rightButton << 2) ^ ((int)middleButton << 3); }
     }
 
     public static class Mouse

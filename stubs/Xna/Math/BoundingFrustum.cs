@@ -1,9 +1,7 @@
 // Stand-in for the XNA Framework 3.1: BoundingFrustum (six planes of a view * projection matrix, normals pointing out).
-using System;
-
 namespace Microsoft.Xna.Framework
 {
-    public class BoundingFrustum : IEquatable<BoundingFrustum>
+    public class BoundingFrustum
     {
         private Matrix matrix;
         private readonly Plane[] planes = new Plane[6];
@@ -37,20 +35,6 @@ namespace Microsoft.Xna.Framework
             return p;
         }
 
-        public Plane Near { get { return planes[0]; } }
-        public Plane Far { get { return planes[1]; } }
-        public Plane Left { get { return planes[2]; } }
-        public Plane Right { get { return planes[3]; } }
-        public Plane Top { get { return planes[4]; } }
-        public Plane Bottom { get { return planes[5]; } }
-
-        public ContainmentType Contains(Vector3 point)
-        {
-            foreach (Plane p in planes)
-                if (p.DotCoordinate(point) > 0) return ContainmentType.Disjoint;
-            return ContainmentType.Contains;
-        }
-
         public ContainmentType Contains(BoundingBox box)
         {
             bool crossing = false;
@@ -74,13 +58,5 @@ namespace Microsoft.Xna.Framework
             }
             return crossing ? ContainmentType.Intersects : ContainmentType.Contains;
         }
-
-        public bool Intersects(BoundingBox box) { return Contains(box) != ContainmentType.Disjoint; }
-        public bool Intersects(BoundingSphere sphere) { return Contains(sphere) != ContainmentType.Disjoint; }
-
-        public bool Equals(BoundingFrustum other) { return other != null && matrix == other.matrix; }
-        public override bool Equals(object obj) { return Equals(obj as BoundingFrustum); }
-        public override int GetHashCode() { return matrix.GetHashCode(); }
-        public override string ToString() { return "{Near:" + Near + " Far:" + Far + " Left:" + Left + " Right:" + Right + " Top:" + Top + " Bottom:" + Bottom + "}"; }
     }
 }

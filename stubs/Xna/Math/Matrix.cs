@@ -23,14 +23,6 @@ namespace Microsoft.Xna.Framework
 
         public static Matrix Identity { get { return new Matrix(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1); } }
 
-        public Vector3 Right { get { return new Vector3(M11, M12, M13); } set { M11 = value.X; M12 = value.Y; M13 = value.Z; } }
-        public Vector3 Left { get { return -Right; } set { Right = -value; } }
-        public Vector3 Up { get { return new Vector3(M21, M22, M23); } set { M21 = value.X; M22 = value.Y; M23 = value.Z; } }
-        public Vector3 Down { get { return -Up; } set { Up = -value; } }
-        public Vector3 Backward { get { return new Vector3(M31, M32, M33); } set { M31 = value.X; M32 = value.Y; M33 = value.Z; } }
-        public Vector3 Forward { get { return -Backward; } set { Backward = -value; } }
-        public Vector3 Translation { get { return new Vector3(M41, M42, M43); } set { M41 = value.X; M42 = value.Y; M43 = value.Z; } }
-
         internal N.Matrix4x4 ToNumerics()
         {
             return new N.Matrix4x4(M11, M12, M13, M14, M21, M22, M23, M24, M31, M32, M33, M34, M41, M42, M43, M44);
@@ -50,7 +42,6 @@ namespace Microsoft.Xna.Framework
             return m;
         }
 
-        public static Matrix CreateScale(float scale) { return CreateScale(scale, scale, scale); }
         public static Matrix CreateScale(Vector3 scales) { return CreateScale(scales.X, scales.Y, scales.Z); }
         public static Matrix CreateScale(float xScale, float yScale, float zScale)
         {
@@ -71,11 +62,6 @@ namespace Microsoft.Xna.Framework
             return FromNumerics(N.Matrix4x4.CreateFromYawPitchRoll(yaw, pitch, roll));
         }
 
-        public static Matrix CreateFromQuaternion(Quaternion quaternion)
-        {
-            return FromNumerics(N.Matrix4x4.CreateFromQuaternion(quaternion.ToNumerics()));
-        }
-
         public static Matrix CreateLookAt(Vector3 cameraPosition, Vector3 cameraTarget, Vector3 cameraUpVector)
         {
             return FromNumerics(N.Matrix4x4.CreateLookAt(cameraPosition.ToNumerics(), cameraTarget.ToNumerics(), cameraUpVector.ToNumerics()));
@@ -86,47 +72,7 @@ namespace Microsoft.Xna.Framework
             return FromNumerics(N.Matrix4x4.CreatePerspectiveFieldOfView(fieldOfView, aspectRatio, nearPlaneDistance, farPlaneDistance));
         }
 
-        public static Matrix CreateWorld(Vector3 position, Vector3 forward, Vector3 up)
-        {
-            return FromNumerics(N.Matrix4x4.CreateWorld(position.ToNumerics(), forward.ToNumerics(), up.ToNumerics()));
-        }
-
-        public static Matrix Invert(Matrix matrix)
-        {
-            N.Matrix4x4 result;
-            N.Matrix4x4.Invert(matrix.ToNumerics(), out result);
-            return FromNumerics(result);
-        }
-
-        public static Matrix Transpose(Matrix matrix) { return FromNumerics(N.Matrix4x4.Transpose(matrix.ToNumerics())); }
-
-        public bool Decompose(out Vector3 scale, out Quaternion rotation, out Vector3 translation)
-        {
-            N.Vector3 s, t;
-            N.Quaternion r;
-            bool ok = N.Matrix4x4.Decompose(ToNumerics(), out s, out r, out t);
-            scale = Vector3.FromNumerics(s);
-            rotation = Quaternion.FromNumerics(r);
-            translation = Vector3.FromNumerics(t);
-            return ok;
-        }
-
-        public float Determinant() { return ToNumerics().GetDeterminant(); }
-
-        public static Matrix Lerp(Matrix matrix1, Matrix matrix2, float amount)
-        {
-            return FromNumerics(N.Matrix4x4.Lerp(matrix1.ToNumerics(), matrix2.ToNumerics(), amount));
-        }
-
-        public static Matrix Multiply(Matrix matrix1, Matrix matrix2) { return matrix1 * matrix2; }
-        public static Matrix Multiply(Matrix matrix1, float scaleFactor) { return matrix1 * scaleFactor; }
-
         public static Matrix operator *(Matrix matrix1, Matrix matrix2) { return FromNumerics(matrix1.ToNumerics() * matrix2.ToNumerics()); }
-        public static Matrix operator *(Matrix matrix, float scaleFactor) { return FromNumerics(matrix.ToNumerics() * scaleFactor); }
-        public static Matrix operator *(float scaleFactor, Matrix matrix) { return matrix * scaleFactor; }
-        public static Matrix operator +(Matrix matrix1, Matrix matrix2) { return FromNumerics(matrix1.ToNumerics() + matrix2.ToNumerics()); }
-        public static Matrix operator -(Matrix matrix1, Matrix matrix2) { return FromNumerics(matrix1.ToNumerics() - matrix2.ToNumerics()); }
-        public static Matrix operator -(Matrix matrix) { return FromNumerics(-matrix.ToNumerics()); }
         public static bool operator ==(Matrix matrix1, Matrix matrix2) { return matrix1.ToNumerics() == matrix2.ToNumerics(); }
         public static bool operator !=(Matrix matrix1, Matrix matrix2) { return !(matrix1 == matrix2); }
 

@@ -4,12 +4,11 @@ using System;
 namespace Microsoft.Xna.Framework
 {
     [Serializable]
-    public struct Plane : IEquatable<Plane>
+    public struct Plane
     {
         public Vector3 Normal;
         public float D;
 
-        public Plane(Vector3 normal, float d) { Normal = normal; D = d; }
         public Plane(float a, float b, float c, float d) { Normal = new Vector3(a, b, c); D = d; }
 
         public void Normalize()
@@ -20,7 +19,6 @@ namespace Microsoft.Xna.Framework
         }
 
         public float DotCoordinate(Vector3 value) { return Vector3.Dot(Normal, value) + D; }
-        public float DotNormal(Vector3 value) { return Vector3.Dot(Normal, value); }
 
         public PlaneIntersectionType Intersects(BoundingBox box)
         {
@@ -39,12 +37,5 @@ namespace Microsoft.Xna.Framework
             if (distance < -sphere.Radius) return PlaneIntersectionType.Back;
             return PlaneIntersectionType.Intersecting;
         }
-
-        public static bool operator ==(Plane a, Plane b) { return a.Normal == b.Normal && a.D == b.D; }
-        public static bool operator !=(Plane a, Plane b) { return !(a == b); }
-        public bool Equals(Plane other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Plane && this == (Plane)obj; }
-        public override int GetHashCode() { return Normal.GetHashCode() ^ D.GetHashCode(); }
-        public override string ToString() { return "{Normal:" + Normal + " D:" + D + "}"; }
     }
 }

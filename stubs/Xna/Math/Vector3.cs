@@ -12,19 +12,12 @@ namespace Microsoft.Xna.Framework
 
         public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
         public Vector3(float value) { X = value; Y = value; Z = value; }
-        public Vector3(Vector2 value, float z) { X = value.X; Y = value.Y; Z = z; }
 
         public static Vector3 Zero { get { return new Vector3(); } }
         public static Vector3 One { get { return new Vector3(1f, 1f, 1f); } }
-        public static Vector3 UnitX { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 UnitY { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 UnitZ { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 Up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 Down { get { return new Vector3(0f, -1f, 0f); } }
         public static Vector3 Right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 Left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 Forward { get { return new Vector3(0f, 0f, -1f); } }
-        public static Vector3 Backward { get { return new Vector3(0f, 0f, 1f); } }
 
         public float Length() { return (float)Math.Sqrt(X * X + Y * Y + Z * Z); }
         public float LengthSquared() { return X * X + Y * Y + Z * Z; }
@@ -41,7 +34,6 @@ namespace Microsoft.Xna.Framework
         public static float Distance(Vector3 value1, Vector3 value2) { return (value1 - value2).Length(); }
         public static float DistanceSquared(Vector3 value1, Vector3 value2) { return (value1 - value2).LengthSquared(); }
         public static Vector3 Negate(Vector3 value) { return -value; }
-        public static Vector3 Lerp(Vector3 value1, Vector3 value2, float amount) { return value1 + (value2 - value1) * amount; }
         public static Vector3 Min(Vector3 value1, Vector3 value2) { return new Vector3(Math.Min(value1.X, value2.X), Math.Min(value1.Y, value2.Y), Math.Min(value1.Z, value2.Z)); }
         public static Vector3 Max(Vector3 value1, Vector3 value2) { return new Vector3(Math.Max(value1.X, value2.X), Math.Max(value1.Y, value2.Y), Math.Max(value1.Z, value2.Z)); }
         public static Vector3 Clamp(Vector3 value1, Vector3 min, Vector3 max) { return Min(Max(value1, min), max); }
@@ -62,21 +54,13 @@ namespace Microsoft.Xna.Framework
                                normal.X * matrix.M13 + normal.Y * matrix.M23 + normal.Z * matrix.M33);
         }
 
-        public static Vector3 Transform(Vector3 value, Quaternion rotation)
-        {
-            return FromNumerics(System.Numerics.Vector3.Transform(value.ToNumerics(), rotation.ToNumerics()));
-        }
-
         internal System.Numerics.Vector3 ToNumerics() { return new System.Numerics.Vector3(X, Y, Z); }
-        internal static Vector3 FromNumerics(System.Numerics.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
         public static Vector3 operator -(Vector3 value) { return new Vector3(-value.X, -value.Y, -value.Z); }
-        public static Vector3 operator *(Vector3 a, Vector3 b) { return new Vector3(a.X * b.X, a.Y * b.Y, a.Z * b.Z); }
         public static Vector3 operator *(Vector3 value, float scale) { return new Vector3(value.X * scale, value.Y * scale, value.Z * scale); }
         public static Vector3 operator *(float scale, Vector3 value) { return value * scale; }
-        public static Vector3 operator /(Vector3 a, Vector3 b) { return new Vector3(a.X / b.X, a.Y / b.Y, a.Z / b.Z); }
         public static Vector3 operator /(Vector3 value, float divider) { return value * (1f / divider); }
         public static bool operator ==(Vector3 a, Vector3 b) { return a.X == b.X && a.Y == b.Y && a.Z == b.Z; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }

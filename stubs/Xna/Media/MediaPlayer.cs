@@ -18,7 +18,6 @@ namespace Microsoft.Xna.Framework.Media
         /// <summary>Made by the content loader from a .wav asset.</summary>
         internal Song(string name) { this.name = name; }
 
-        public string Name { get { return name; } }
         public bool IsDisposed { get; private set; }
 
         public void Dispose() { IsDisposed = true; }
@@ -35,18 +34,10 @@ namespace Microsoft.Xna.Framework.Media
     public static class MediaPlayer
     {
         private static readonly MediaQueue queue = new MediaQueue();
-        private static float volume = 1f;
 
         public static MediaState State { get; private set; }
         public static bool IsRepeating { get; set; }
-        public static bool IsMuted { get; set; }
         public static MediaQueue Queue { get { return queue; } }
-
-        public static float Volume
-        {
-            get { return volume; }
-            set { volume = MathHelper.Clamp(value, 0f, 1f); }
-        }
 
         public static void Play(Song song)
         {
@@ -55,8 +46,6 @@ namespace Microsoft.Xna.Framework.Media
             State = MediaState.Playing;
         }
 
-        public static void Pause() { if (State == MediaState.Playing) State = MediaState.Paused; }
-        public static void Resume() { if (State == MediaState.Paused) State = MediaState.Playing; }
         public static void Stop() { State = MediaState.Stopped; }
     }
 }
