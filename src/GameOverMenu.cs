@@ -160,6 +160,7 @@ namespace Hideout
             this.lblGameOverReason.Top = 80;
             this.lblGameOverReason.Left = window.Width / 2 - lblGameOverReason.Width / 2;
             this.lblGameOverReason.Text = "You have been abducted!";
+            this.lblGameOverReason.Skin = new SkinControl(this.lblGameOverReason.Skin);
             this.lblGameOverReason.Skin.Layers[0].Text.Font.Resource = Fonts.FontsDictionary["Default_Red"];
             this.lblGameOverReason.Alignment = Alignment.MiddleCenter;
             this.lblGameOverReason.Alpha = 255;

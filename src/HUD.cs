@@ -403,7 +403,8 @@ namespace Hideout
             lblTimeLeft.Alignment = Alignment.TopCenter;
             lblTimeLeft.TextColor = Color.Black;
             lblTimeLeft.Skin = new SkinControl(lblTimeLeft.Skin);
-            lblTimeLeft.Skin.Layers[0].Text.Font = guiManager.Skin.Fonts["KidNumbersBig"];
+            // A font of its own, since Update swaps its resource for the red one.
+            lblTimeLeft.Skin.Layers[0].Text.Font = new SkinFont(guiManager.Skin.Fonts["KidNumbersBig"]);
             lblTimeLeft.Text = " ";
             guiManager.Add(lblTimeLeft);
 
@@ -666,9 +667,9 @@ namespace Hideout
                 else
                 {
                     lblTimeLeft.Text += gameplay.TimeUntilNbHoodAbduction.Seconds;
-                    // Restore the shared big font, because the branch above replaced the font
-                    // resource with the red one.
-                    lblTimeLeft.Skin.Layers[0].Text.Font = guiManager.Skin.Fonts["KidNumbersBig"];
+                    // Restore the big font's resource, because the branch above replaced it with
+                    // the red one.
+                    lblTimeLeft.Skin.Layers[0].Text.Font.Resource = guiManager.Skin.Fonts["KidNumbersBig"].Resource;
                     lblTimeLeft.TextColor = Color.Black;
                 }
 
@@ -776,9 +777,9 @@ namespace Hideout
                     lblHideFromAliens.Visible = true;
                     imgEnemyBar.Visible = true;
                     imgEnemyPoint.Visible = true;
-                    // The meter width is 298 * UfoAbductionValue, so a value of 0.5 gives 149
+                    // The meter width is 296 * UfoAbductionValue, so a value of 0.5 gives 148
                     // pixels.
-                    imgEnemyPoint.Width = (int)((imgEnemyBar.Width - 2) * gameplay.UfoAbductionValue);
+                    imgEnemyPoint.Width = (int)((imgEnemyBar.Width - 4) * gameplay.UfoAbductionValue);
                     // The green channel falls from 240 to 0 as the value rises, so the fill moves
                     // from yellow to red. At 0.5 the colour is (255, 120, 0).
                     imgEnemyPoint.Color = new Color(255, (byte)(240 - (gameplay.UfoAbductionValue * 240)), 0, 255);
@@ -947,6 +948,8 @@ namespace Hideout
 
             guiManager.Remove(imgGO);
             imgGO.Dispose();
+
+            spriteBatch.Dispose();
 
             // Clearing gameplay makes any later Update skip all HUD refreshing.
             gameplay = null;

@@ -40,8 +40,9 @@ namespace TomShane.Neoforce.Controls
         public Control(Manager manager)
         {
             Manager = manager;
-            // Every control starts with its own copy of its type's skin.
-            skin = new SkinControl(manager.Skin.ControlFor(GetType()));
+            // Every control of a type starts with that type's one shared skin; a control that
+            // changes its skin copies it first.
+            skin = manager.Skin.ControlFor(GetType());
             width = skin.DefaultWidth;
             height = skin.DefaultHeight;
         }

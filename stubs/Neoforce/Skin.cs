@@ -18,32 +18,26 @@ namespace TomShane.Neoforce.Controls
             Resource = resource;
         }
 
-        internal SkinFont(SkinFont source) : this(source.Name, source.Resource)
+        public SkinFont(SkinFont source) : this(source.Name, source.Resource)
         {
         }
     }
 
     public class SkinText
     {
-        private SkinFont font;
+        // Assigning a skin font shares it: changing its Resource changes every text that uses it.
+        public SkinFont Font;
         internal Color Color;
 
         internal SkinText(SkinFont font, Color color)
         {
-            this.font = font;
+            Font = font;
             Color = color;
         }
 
-        internal SkinText(SkinText source) : this(source.font == null ? null : new SkinFont(source.font), source.Color)
+        // A copied text gets its own copy of the font.
+        internal SkinText(SkinText source) : this(source.Font == null ? null : new SkinFont(source.Font), source.Color)
         {
-        }
-
-        // Each text keeps its own copy of the font, so changing Font.Resource on one control
-        // never changes the skin's shared font.
-        public SkinFont Font
-        {
-            get { return font; }
-            set { font = value == null ? null : new SkinFont(value); }
         }
     }
 

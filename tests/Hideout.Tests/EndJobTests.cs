@@ -46,6 +46,8 @@ namespace Hideout.Tests
                 GameOverMenu menu = RunOutOfTime<GameOverMenu>(game);
                 Assert.Equal("You ran out of time!", Text(menu, "lblGameOverReason"));
                 Assert.Equal("Final Score: 0", Text(menu, "lblScore"));
+                // The reason's red font is its own: other labels keep the default font.
+                Assert.NotSame(Fonts.FontsDictionary["Default_Red"], game.Core.GuiManager.Skin.Controls["Label"].Layers[0].Text.Font.Resource);
 
                 game.Click(GameDriver.Button(menu, "Restart"));
                 game.Until(() => game.Find<Gameplay>() != first && game.Find<Gameplay>().GameplayState == Gameplay.GameplayStateType.Playing, 200);

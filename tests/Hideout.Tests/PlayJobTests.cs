@@ -77,6 +77,12 @@ namespace Hideout.Tests
                 Assert.True(Vector3.Dot(player.Direction, player.CamForward) > 0.99f); // turned to the camera's forward
                 Assert.True(play.TimeUntilNbHoodAbduction < time);
                 game.Tick(10);
+                // The countdown turned red at 1:00 and is black again at 0:59; the level number never turned red.
+                game.Until(() => play.TimeUntilNbHoodAbduction.Seconds == 59, 40);
+                game.Tick();
+                Func<string, object> font = name => ((Neo.Label)hudPart(name)).Skin.Layers[0].Text.Font.Resource;
+                Assert.Same(game.Core.GuiManager.Skin.Fonts["KidNumbersBig"].Resource, font("lblTimeLeft"));
+                Assert.NotSame(Fonts.FontsDictionary["KidNumbersBig_Red"], font("lblLevelNumber"));
 
                 // The first power-up is always tape: walk onto it from 8 units away; 1 repairs the box.
                 LevelState level = GameDriver.Field<LevelState>(play, "levelState");
