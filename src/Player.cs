@@ -585,23 +585,18 @@ namespace Hideout
             JuiceRemaining -= juiceDrinkingSpeed * elapsedTime;
             InvisibilityRemaining -= invisibilityUsageSpeed * elapsedTime;
             bool controllerMovement = false;
+            // The player kid is one of kidsInBox, so it updates once a frame with them below.
             switch (playerState)
             {
                 case PlayerStateType.InBoxAbduction:
-                    playerKid.Update(gameTime);
                     break;
 
                 case PlayerStateType.OutOfBoxAbduction:
                     SitDown(elapsedTime);
-                    playerKid.Update(gameTime);
                     break;
 
                 case PlayerStateType.Active:
-                    if (Cinematic)
-                    {
-                        playerKid.Update(gameTime);
-                    }
-                    else
+                    if (!Cinematic)
                     {
                         previousKeyboardState = currentKeyboardState;
                         currentKeyboardState = Keyboard.GetState();
@@ -685,7 +680,7 @@ namespace Hideout
                             // matching ranges.
                             if (fixedDirection > Math.PI || fixedDirection < -Math.PI)
                             {
-                                float resizedangle = (float)Math.Floor(fixedDirection / (MathHelper.TwoPi));
+                                float resizedangle = (float)Math.Round(fixedDirection / (MathHelper.TwoPi));
                                 fixedDirection -= resizedangle * MathHelper.Pi * 2;
                             }
 

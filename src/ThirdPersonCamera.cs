@@ -266,10 +266,10 @@ namespace Hideout {
 						currentGamePadState.ThumbSticks.Left.Y != 0) {
 						// Transform the idle angle between -pi -> pi.
 						float playerAngle = HMathHelper.GetAngleFromVector(player.Direction);
-						// Brings an angle outside -pi..pi back by whole turns. Floor works on 2pi
+						// Brings an angle outside -pi..pi back by whole turns. Round works on 2pi
 						// steps, so 4 becomes 4 - 2pi, about -2.28.
 						if(playerAngle > MathHelper.Pi || playerAngle < -MathHelper.Pi) {
-							float num = (float)Math.Floor(playerAngle / (MathHelper.TwoPi));
+							float num = (float)Math.Round(playerAngle / (MathHelper.TwoPi));
 							playerAngle -= num * MathHelper.Pi * 2;
 						}
 						// Otherwise we want to rotate behind the character until we reach the idle angle.
@@ -335,8 +335,8 @@ namespace Hideout {
 					// The offset starts as -Z rotated by currentAngle. Subtracting it times
 					// planarDistance puts the camera that far behind the player on the x,z plane.
 					Vector3 updatedCameraPosition = player.Position - Vector3.Normalize(lookAtOffset) * planarDistance;
-					// Update the height of the camera to it's new height.
-					updatedCameraPosition.Y = height;
+					// Update the height of the camera to it's new height above the player.
+					updatedCameraPosition.Y = player.Position.Y + height;
 					Position = updatedCameraPosition;
 					// This sets the target to the player and does some extra math
 					// to slant the target towards the front of the player instead 
@@ -381,7 +381,7 @@ namespace Hideout {
 			float currentGap = HMathHelper.DifferenceBetweenAngles(variableAngle, fixedAngle);
 			
 			// If we have reached our stopping point because we are already close.
-			if(currentGap > (MathHelper.Pi-noRotateThreshold))
+			if(currentGap < noRotateThreshold)
 				return RotationType.None;
 			// Check if we add something we will get closer or try to rotate the other way. If that doesn't work, something is wrong. 
 			float adjustedGap = HMathHelper.DifferenceBetweenAngles(variableAngle + autoRotateResistance * time, fixedAngle);

@@ -191,12 +191,8 @@ namespace Hideout
                         //If new position is colliding with another UFO
                         if (CollisionHelper.isUFOColliding(ufoManager.Ufos, newUfoPosition, this) == true)
                         {
-                            //If already colliding, allow to get away
-                            if (CollisionHelper.isUFOColliding(ufoManager.Ufos, Position, this) == true)
-                            {
-                                moveUfo = true;
-                            }
-                            else
+                            //If already colliding, allow to get away, as far as the bounds check above allows
+                            if (CollisionHelper.isUFOColliding(ufoManager.Ufos, Position, this) == false)
                             {
                                 Rotation = FlipRotation(Rotation);
 
@@ -277,27 +273,27 @@ namespace Hideout
                                     sendMessage = true;
                                 }
                             }
-                            //Finished abducting.
-                            if (!sendMessage)
+                        }
+                        //Finished abducting, once every kid is captured.
+                        if (!sendMessage)
+                        {
+                            if (gameplay != null)
                             {
-                                if (gameplay != null)
+                                // If the first kid is not the targeted kid, the list came from
+                                // the player's box, so the round ends as the box falling
+                                // apart.
+                                if (kidsToAbduct[0] != abductThisKid)
                                 {
-                                    // If the first kid is not the targeted kid, the list came from
-                                    // the player's box, so the round ends as the box falling
-                                    // apart.
-                                    if (kidsToAbduct[0] != abductThisKid)
-                                    {
-                                        gameplay.GameOver(GameOverMenu.GameOverReasonType.BoxFellApart);
-                                    }
-                                    else
-                                    {
-                                        gameplay.GameOver(GameOverMenu.GameOverReasonType.TooManyKidsAbducted);
-                                    }
+                                    gameplay.GameOver(GameOverMenu.GameOverReasonType.BoxFellApart);
                                 }
-                                else //Test level
+                                else
                                 {
-                                    ufoManager.FinishedAbducting(new EventArgs());
+                                    gameplay.GameOver(GameOverMenu.GameOverReasonType.TooManyKidsAbducted);
                                 }
+                            }
+                            else //Test level
+                            {
+                                ufoManager.FinishedAbducting(new EventArgs());
                             }
                         }
                     }

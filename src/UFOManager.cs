@@ -168,11 +168,13 @@ namespace Hideout
             }
         }
 
-        // Point in the movement range of UFO. Clamps from [0,1].
+        // Point in the movement range of UFO. Clamps from [0,endPointInMovement].
         private float pointInMovement;
+        // Where the current move ends: 1, or 0.5 for a move that only eases in.
+        private float endPointInMovement = 1f;
         /// <summary>
-        /// Clamping to exactly 0 or 1 is what lets the intro update detect the end of a move with
-        /// an equality test.
+        /// Clamping to exactly 0 or the end point is what lets the intro update detect the end of
+        /// a move with an equality test.
         /// </summary>
         public float PointInMovement
         {
@@ -180,8 +182,8 @@ namespace Hideout
             {
                 if (value < 0f)
                     pointInMovement = 0f;
-                else if (value > 1f)
-                    pointInMovement = 1f;
+                else if (value > endPointInMovement)
+                    pointInMovement = endPointInMovement;
                 else
                     pointInMovement = value;
             }
@@ -405,8 +407,8 @@ namespace Hideout
                         ufos[0].Position = currPosition;
 
                         // Only reached at the end because the PointInMovement setter clamps to
-                        // exactly 1.
-                        if (PointInMovement == 1f)
+                        // exactly the end point.
+                        if (PointInMovement == endPointInMovement)
                         {
                             FinishedMoving(new EventArgs());
 
@@ -436,6 +438,7 @@ namespace Hideout
             this.movementSpeed = speed;
 
             // Reset here so the clamp starts each move from the beginning.
+            endPointInMovement = 1f;
             PointInMovement = 0f;
 
             // If we need to change the speed because we're easing out post PointInMovement =.5
@@ -455,9 +458,10 @@ namespace Hideout
             else if (easeIn && !easeOut)
             {
                 // Mirrored the other way: the end is extended to twice the distance and the move
-                // stops at 0.5. With start 0 and end 10, the curve runs from 0 to 20 but is never
-                // clamped at 0.5, so the move only finishes once it reaches 20.
+                // stops at 0.5. With start 0 and end 10, the curve runs from 0 to 20 and the move
+                // finishes at 10.
                 movementSpeed /= 2;
+                endPointInMovement = .5f;
                 Vector3 dir;
 
                 dir = endPosition - startPosition;

@@ -99,6 +99,59 @@ namespace Hideout.Tests
             });
         }
 
+        // UFO beam: the round ends only once every kid in the beam is up, not when the first one is.
+        [Fact]
+        public void UfoBeamEndsRoundWhenEveryKidIsUp()
+        {
+            GameDriver.Run(game =>
+            {
+                Gameplay play = EndJobTests.ToGameplay(game);
+                LevelState level = GameDriver.Field<LevelState>(play, "levelState");
+                Kid high = (Kid)level.KidManager.Kids[0], low = (Kid)level.KidManager.Kids[1];
+                high.Position = new Vector3(high.Position.X, 29.5f, high.Position.Z);
+                level.UfoManager.Ufos[0].AbductKids(new List<Kid> { high, low }, 0);
+                game.Tick(2);
+                Assert.True(high.KidState == Kid.KidStateType.Captured && low.KidState != Kid.KidStateType.Captured);
+                Assert.Equal(Gameplay.GameplayStateType.Playing, play.GameplayState);
+                game.Until(() => play.GameplayState == Gameplay.GameplayStateType.GameOver, 40);
+                Assert.Equal(Kid.KidStateType.Captured, low.KidState);
+            });
+        }
+
+        // Intro: the UFO leaving after the abduction eases in and stops at its target, not twice as far away.
+        [Fact]
+        public void IntroUfoStopsAtItsTarget()
+        {
+            GameDriver.Run(game =>
+            {
+                game.Click(GameDriver.Button(game.StartToMainMenu().Find<MainMenu>(), "Start Game"));
+                game.Press(Keys.Enter);
+                UFOManager intro = game.Find<UFOManager>();
+                Func<bool> moving = () => GameDriver.Field<bool>(intro, "ufoMoving");
+                game.Until(() => GameDriver.Field<bool>(intro, "ufoAbducting"), 200);
+                game.Until(moving, 100);
+                game.Until(() => !moving(), 200);
+                Assert.True(Vector3.Distance(new Vector3(247.9411f, 0f, 240.5294f), intro.Ufos[0].Position) < 0.01f);
+            });
+        }
+
+        // Third-person camera: straight in front of the box moving towards it, the camera swings round instead of staying put.
+        [Fact]
+        public void CameraInFrontOfTheMovingBoxSwingsRound()
+        {
+            GameDriver.Run(game =>
+            {
+                Player player = EndJobTests.ToGameplay(game).Player;
+                System.Reflection.FieldInfo angle = typeof(ThirdPersonCamera).GetField("currentAngle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                player.Rotation = new Vector3(0, 1, 0);
+                float start = 1 - MathHelper.Pi;
+                angle.SetValue(player.Camera, start);
+                game.Tick();
+                game.Hold(Keys.S, 10);
+                Assert.True(HMathHelper.DifferenceBetweenAngles((float)angle.GetValue(player.Camera), start) > 0.05f);
+            });
+        }
+
         // InputKeys: a key counts as pressed only on the frame it goes down, not while held; no pad is not "disconnected".
         [Fact]
         public void ButtonPressOnlyOnTheFrameTheKeyGoesDown()
