@@ -24,8 +24,7 @@ namespace Hideout
         private Matrix view;
         private Matrix projection;
         /// <summary>
-        /// Recomputed only in UpdateView, so a projection change shows here only after the next
-        /// view rebuild.
+        /// Recomputed in UpdateView and whenever the projection is rebuilt.
         /// </summary>
         private Matrix viewProjection;
 
@@ -144,6 +143,7 @@ namespace Hideout
         private void CacheProjection()
         {
             projection = Matrix.CreatePerspectiveFieldOfView(fieldOfView, aspectRatio, nearClip, farClip);
+            viewProjection = view * projection;
         }
 
         public void UpdateView()

@@ -80,8 +80,8 @@ namespace Hideout
         //Update! Yeah!
         public override void Update(GameTime gameTime)
         {
-            // With an empty list CapIndex would set the index to -1, so all input handling is
-            // skipped until an object exists.
+            // With an empty list there is no object to drive, so all input handling is skipped
+            // until an object exists.
             if (controllableObjects.Count() > 0)       //Just to avoid an "out of range" exception until I think of a neater way to handle it
             {
                 CapIndex();
@@ -219,11 +219,15 @@ namespace Hideout
         //this has to make sure the index remains within that range.
         private void CapIndex()
         {
-            // This only clamps downward. After a removal that leaves the list empty, the index
-            // becomes -1, which the Count checks in Update and CreateText guard against.
+            // An empty list leaves the index at 0, so an object added later is at a valid index;
+            // the Count checks in Update and CreateText guard the empty case.
             if (controllableObjects.Count() < currentObjectIndex + 1)
             {
                 currentObjectIndex = controllableObjects.Count() - 1;
+            }
+            if (currentObjectIndex < 0)
+            {
+                currentObjectIndex = 0;
             }
         }
 

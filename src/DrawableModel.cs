@@ -165,9 +165,10 @@ namespace Hideout
                 boundingSphere = new BoundingSphere();
                 foreach (ModelMesh mesh in model.Meshes)
                 {
-                    // The merge starts from a default sphere at the origin with radius 0, so the
-                    // result always encloses the model origin as well as every mesh sphere.
-                    boundingSphere = BoundingSphere.CreateMerged(boundingSphere, mesh.BoundingSphere);
+                    // Each mesh sphere is moved by its parent bone; the first one starts the merge,
+                    // so the result encloses the meshes only.
+                    BoundingSphere meshSphere = mesh.BoundingSphere.Transform(nonAnimatedBoneTransforms[mesh.ParentBone.Index]);
+                    boundingSphere = mesh == model.Meshes[0] ? meshSphere : BoundingSphere.CreateMerged(boundingSphere, meshSphere);
                 }
 
                 cube = new DrawableCube(core, Color.Green);     //Create a cube of a particular color to represent the bounding box for testing
@@ -183,6 +184,7 @@ namespace Hideout
 
             BoundingBox drawingMeshBox = new BoundingBox();
             bool containsBoundingBox = false;
+            bool drawingBoxIsEmpty = true;
 
             #region BoundingBox prep (needs to be animated but preferrably only if animations are played
             //If its hidden mesh is animated, get the appropriate animation player
@@ -231,8 +233,8 @@ namespace Hideout
                     j++;
                 }
 
-                Vector3 drawingMeshBoxMin = meshSpace[0];
-                Vector3 drawingMeshBoxMax = meshSpace[0];
+                Vector3 drawingMeshBoxMin = Vector3.Transform(meshSpace[0], skinTransforms[mesh.ParentBone.Index]);
+                Vector3 drawingMeshBoxMax = drawingMeshBoxMin;
                 for (int i = 1; i < vertexCount; i++)
                 {
                     // Each vertex is moved into model space using its mesh's parent bone, so boxes
@@ -267,9 +269,8 @@ namespace Hideout
                     }
                 }
 
-                // A mesh named "BoundingBox" becomes the collision box and ends the scan. The
-                // drawing box then holds only the meshes processed before it. Draw also skips this
-                // mesh.
+                // A mesh named "BoundingBox" becomes the collision box and is left out of the
+                // drawing box, which holds every other mesh. Draw also skips this mesh.
                 if (mesh.Name == "BoundingBox")
                 {
                     containsBoundingBox = true;
@@ -277,14 +278,13 @@ namespace Hideout
                     drawingMeshBox.Min = drawingMeshBoxMin;
                     drawingMeshBox.Max = drawingMeshBoxMax;
 
-                    break;
+                    continue;
                 }
 
                 //Update the drawing bounding box based on the values obtained from the bounding box of the current mesh.
                 Vector3 boundingBoxMax;
-                // A Max or Min that is exactly Vector3.Zero is treated as not yet set, so the
-                // current mesh's value is taken whole instead of being merged.
-                if (drawingBoundingBox.Max == Vector3.Zero)
+                // The first mesh's box is taken whole; later meshes are merged into it.
+                if (drawingBoxIsEmpty)
                 {
                     boundingBoxMax = drawingMeshBoxMax;
                 }
@@ -308,7 +308,7 @@ namespace Hideout
                 }
 
                 Vector3 boundingBoxMin;
-                if (drawingBoundingBox.Min == Vector3.Zero)
+                if (drawingBoxIsEmpty)
                 {
                     boundingBoxMin = drawingMeshBoxMin;
                 }
@@ -333,6 +333,7 @@ namespace Hideout
 
                 drawingBoundingBox.Max = boundingBoxMax;
                 drawingBoundingBox.Min = boundingBoxMin;
+                drawingBoxIsEmpty = false;
             }
 
             // When no "BoundingBox" mesh exists, collision uses the same box as drawing.
@@ -389,13 +390,13 @@ namespace Hideout
                     {
                         if (hModel.BolIsAnimated == true)
                         {
-                            // Only animated effects receive Bones. Static meshes rely on World
-                            // alone.
+                            // Only animated effects receive Bones. Static meshes get their parent
+                            // bone's transform in World instead.
                             effect.Parameters["Bones"].SetValue(skinTransforms);
                         }
 
                         //Draw the mesh with the appropriate effect
-                        effect.Parameters["World"].SetValue(world);
+                        effect.Parameters["World"].SetValue(hModel.BolIsAnimated ? world : skinTransforms[mesh.ParentBone.Index] * world);
                         effect.Parameters["View"].SetValue(camera.View);
                         effect.Parameters["Projection"].SetValue(camera.Projection);
                         effect.Parameters["CameraPosition"].SetValue(camera.Position);

@@ -437,6 +437,10 @@ namespace Hideout
 		{
 			base.LoadContent();
 
+			// LoadContent runs again after a device reset: the game built the first time goes on.
+			if (player != null)
+				return;
+
 			player = new Player(core, false);
 			playerDrawShell = new PlayerDrawShell(core, player);
 

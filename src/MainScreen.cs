@@ -32,6 +32,10 @@ namespace Hideout
         protected override void LoadContent()
         {
             base.LoadContent();
+
+            // LoadContent runs again after a device reset: the scene built the first time stays.
+            if (camera != null)
+                return;
             
             camera = new CinematicCamera(core,
             new Vector3(100, 50, 200),

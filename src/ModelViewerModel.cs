@@ -119,7 +119,8 @@ namespace Hideout
                         effect.Parameters["Bones"].SetValue(bones);
                     }
 
-                    effect.Parameters["World"].SetValue(world);
+                    // A non-animated mesh is placed by its parent bone's absolute transform.
+                    effect.Parameters["World"].SetValue(hModel.BolIsAnimated ? world : bones[mesh.ParentBone.Index] * world);
                     effect.Parameters["View"].SetValue(modelViewerCamera.View);
                     effect.Parameters["Projection"].SetValue(modelViewerCamera.Projection);
                     effect.Parameters["CameraPosition"].SetValue(modelViewerCamera.Position);

@@ -97,6 +97,8 @@ namespace Hideout
             switch (state)
             {
                 case StorageState.NoUserSelectionYet:
+                case StorageState.UserSelectedNone:
+                    // A declined selection opens the selector again on the next request.
                     deviceReady = false;
                     state = StorageState.MakingUserSelectionRequest;
                     break;

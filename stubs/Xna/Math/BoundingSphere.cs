@@ -35,6 +35,14 @@ namespace Microsoft.Xna.Framework
             return result;
         }
 
+        /// <summary>The sphere moved by the matrix; the radius grows by the largest axis scale.</summary>
+        public BoundingSphere Transform(Matrix matrix)
+        {
+            float scale = Math.Max(new Vector3(matrix.M11, matrix.M12, matrix.M13).LengthSquared(),
+                Math.Max(new Vector3(matrix.M21, matrix.M22, matrix.M23).LengthSquared(), new Vector3(matrix.M31, matrix.M32, matrix.M33).LengthSquared()));
+            return new BoundingSphere(Vector3.Transform(Center, matrix), Radius * (float)Math.Sqrt(scale));
+        }
+
         public bool Intersects(BoundingSphere sphere)
         {
             float reach = Radius + sphere.Radius;
