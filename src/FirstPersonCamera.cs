@@ -55,7 +55,7 @@ namespace Hideout
             projection = Matrix.CreatePerspectiveFieldOfView(
                 MathHelper.ToRadians(45.00f),
                 (float)core.GraphicsDevice.PresentationParameters.BackBufferWidth /
-                (float)core.GraphicsDevice.PresentationParameters.BackBufferHeight,
+                core.GraphicsDevice.PresentationParameters.BackBufferHeight,
                 nearClip,
                 500000.0f);
             ResetCamera();
@@ -76,20 +76,20 @@ namespace Hideout
             // aiming
             if (currentKeyboardState.IsKeyDown(Keys.Right))
             {
-                leftrightRot = -((float)elapsedTime * lookSpeed);
+                leftrightRot = -(elapsedTime * lookSpeed);
             }
             // Checked after Right, so Left wins when both are held. Down likewise wins over Up.
             if (currentKeyboardState.IsKeyDown(Keys.Left))
             {
-                leftrightRot = ((float)elapsedTime * lookSpeed);
+                leftrightRot = (elapsedTime * lookSpeed);
             }
             if (currentKeyboardState.IsKeyDown(Keys.Up))
             {
-                updownRot = -((float)elapsedTime * lookSpeed);
+                updownRot = -(elapsedTime * lookSpeed);
             }
             if (currentKeyboardState.IsKeyDown(Keys.Down))
             {
-                updownRot = ((float)elapsedTime * lookSpeed);
+                updownRot = (elapsedTime * lookSpeed);
             }
 
             // This points to the camera's left. With the reset forward (0,0,-1) it is (-1,0,0), so
@@ -117,27 +117,27 @@ namespace Hideout
             // moving
             if (currentKeyboardState.IsKeyDown(Keys.W))
             {
-                lastPosition += (movement * (float)elapsedTime * moveSpeed);
+                lastPosition += (movement * elapsedTime * moveSpeed);
             }
             if (currentKeyboardState.IsKeyDown(Keys.S))
             {
-                lastPosition -= (movement * (float)elapsedTime * moveSpeed);
+                lastPosition -= (movement * elapsedTime * moveSpeed);
             }
             if (currentKeyboardState.IsKeyDown(Keys.A))
             {
-                lastPosition += (right * (float)elapsedTime * moveSpeed);
+                lastPosition += (right * elapsedTime * moveSpeed);
             }
             if (currentKeyboardState.IsKeyDown(Keys.D))
             {
-                lastPosition -= (right * (float)elapsedTime * moveSpeed);
+                lastPosition -= (right * elapsedTime * moveSpeed);
             }
             if (currentKeyboardState.IsKeyDown(Keys.Q))
             {
-                lastPosition -= (Vector3.Up * ((float)elapsedTime * moveSpeed));
+                lastPosition -= (Vector3.Up * (elapsedTime * moveSpeed));
             }
             if (currentKeyboardState.IsKeyDown(Keys.E))
             {
-                lastPosition += (Vector3.Up * ((float)elapsedTime * moveSpeed));
+                lastPosition += (Vector3.Up * (elapsedTime * moveSpeed));
             }
 
             bool collided = false;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SkinControl = TomShane.Neoforce.Controls.SkinControl;
-using Manager = TomShane.Neoforce.Controls.Manager;
 using TomShane.Neoforce.Controls;
 namespace Hideout
 {
@@ -102,7 +101,7 @@ namespace Hideout
             lblTitle.Text = "High Scores:";
             lblTitle.Alignment = Alignment.TopCenter;
             lblTitle.Skin = new SkinControl(lblTitle.Skin);
-            lblTitle.Skin.Layers[0].Text.Font = (guiManager as Manager).Skin.Fonts["KidNumbers"];
+            lblTitle.Skin.Layers[0].Text.Font = guiManager.Skin.Fonts["KidNumbers"];
             lblTitle.TextColor = Microsoft.Xna.Framework.Graphics.Color.Black;
             lblTitle.Alpha = 255;
             window.Add(lblTitle);
@@ -121,7 +120,7 @@ namespace Hideout
             lblNames.Text = "";
             lblNames.Alignment = Alignment.TopLeft;
             lblNames.Skin = new SkinControl(lblNames.Skin);
-            lblNames.Skin.Layers[0].Text.Font = (guiManager as Manager).Skin.Fonts["KidNumbers"];
+            lblNames.Skin.Layers[0].Text.Font = guiManager.Skin.Fonts["KidNumbers"];
             lblNames.TextColor = Microsoft.Xna.Framework.Graphics.Color.Black;
             lblNames.Alpha = 255;
             window.Add(lblNames);
@@ -137,7 +136,7 @@ namespace Hideout
             lblLevels.Text = "";
             lblLevels.Alignment = Alignment.TopRight;
             lblLevels.Skin = new SkinControl(lblLevels.Skin);
-            lblLevels.Skin.Layers[0].Text.Font = (guiManager as Manager).Skin.Fonts["KidNumbers"];
+            lblLevels.Skin.Layers[0].Text.Font = guiManager.Skin.Fonts["KidNumbers"];
             lblLevels.TextColor = Microsoft.Xna.Framework.Graphics.Color.Black;
             lblLevels.Alpha = 255;
             window.Add(lblLevels);
@@ -154,7 +153,7 @@ namespace Hideout
             lblScores.Text = "";
             lblScores.Alignment = Alignment.TopRight;
             lblScores.Skin = new SkinControl(lblScores.Skin);
-            lblScores.Skin.Layers[0].Text.Font = (guiManager as Manager).Skin.Fonts["KidNumbers"];
+            lblScores.Skin.Layers[0].Text.Font = guiManager.Skin.Fonts["KidNumbers"];
             lblScores.TextColor = Microsoft.Xna.Framework.Graphics.Color.Black;
             lblScores.Alpha = 255;
             window.Add(lblScores);

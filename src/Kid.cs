@@ -273,7 +273,7 @@ namespace Hideout
                     // Unit vector from player to kid. Subtracting it moves the kid toward the
                     // player, and negating it then faces the kid toward the player.
                     Direction = Vector3.Normalize(Position - player.Position);
-                    Position -= (Direction * movementSpeed * (float)elapsedGameTime);
+                    Position -= (Direction * movementSpeed * elapsedGameTime);
                     Direction = Vector3.Negate(Direction);
 
                     if (CollisionHelper.isGameObjectColliding(this, player))

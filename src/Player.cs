@@ -746,7 +746,7 @@ namespace Hideout
                         // Movement follows the box's own facing (Direction), not the input vector,
                         // so the box travels along its current heading while it turns toward the
                         // input.
-                        Position = Position + CurrentMovementSpeed * Direction * (float)elapsedTime;
+                        Position = Position + CurrentMovementSpeed * Direction * elapsedTime;
                         // Collision resolution runs after the move and gets the pre-move position,
                         // so it can push the box back or slide it along obstacles.
                         CollisionHelper.ColideNSlide(this, oldPosition , collidableObjects1, collidableObjects2);

@@ -64,7 +64,7 @@ namespace Hideout
         protected override void LoadContent()
         {
             // Load the splash screen based on the aspect ratio.
-            if (((float)core.GraphicsDevice.PresentationParameters.BackBufferWidth/(float)core.GraphicsDevice.PresentationParameters.BackBufferHeight) == 4f / 3f)
+            if (((float)core.GraphicsDevice.PresentationParameters.BackBufferWidth/core.GraphicsDevice.PresentationParameters.BackBufferHeight) == 4f / 3f)
             {
                 splashScreenImage = core.Content.Load<Texture2D>(@"HUD/introscreen_4-3");
             }

@@ -16,7 +16,7 @@ namespace Hideout.Intro
         /// Elapsed ticks are divided by 1000 before use; at 60 fps a frame is about 166666 ticks,
         /// so 166 units times 0.00007 is about 0.0117, and a full fade takes roughly 86 frames.
         /// </summary>
-        const float fadeSpeed = (float)0.00007; // fraction that blackValue changes per 1000 ticks of elapsed time
+        const float fadeSpeed = 0.00007f; // fraction that blackValue changes per 1000 ticks of elapsed time
 
         private SpriteBatch spriteBatch;
         private Texture2D black;
