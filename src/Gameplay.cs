@@ -426,7 +426,7 @@ namespace Hideout
 		{
 			base.Initialize();
 
-			ufoAbductionBeamCounter = new TimeSpan(0);
+			ufoAbductionBeamCounter = TimeSpan.Zero;
 		}
 
 		/// <summary>

@@ -355,7 +355,7 @@ namespace Hideout
         /// <param name="gameTime">Provides a snapshot of timing values.</param>
         public override void Update(GameTime gameTime)
         {
-            Vector3 translation = new Vector3(0, 0, 0);
+            Vector3 translation = Vector3.Zero;
 
             //ModelViewer rotations
             if (rotateXOn)

@@ -309,7 +309,7 @@ namespace Hideout {
 		private Models.ModelType GetModelTypeFromString(string strModelType) {
 			// Tries only the first 48 enum values by name. A name outside that range, or with
 			// different case, throws.
-			for(int i = 0; i < 48; ++i) {
+			for(int i = 0; i < (int)Models.ModelType.LENGTH; ++i) {
 				Models.ModelType mod = (Models.ModelType)i;
 				string modelTypeInLoop = mod.ToString();
 				if(modelTypeInLoop == strModelType) {

@@ -55,7 +55,7 @@ namespace Hideout {
 		private float currentRotationSpeed;
 		// This is the current accelleration for auto rotate.
 		// We create this field so we can reverse accelleration when it has passed the target.
-		private float currentAutoRotateAccelleration = 0.00000001f;
+		private float currentAutoRotateAccelleration = autoRotateAccelleration;
 		// This is the accelleration the camera has when we induce a manual rotation.
 		private float manualRotateAccelleration = 0.0000001f;
 		// This is how far away on the x, z plane the camera is from the player.
@@ -331,7 +331,7 @@ namespace Hideout {
 					
 					#region Updating Position and Camera Target
 					// Update the position of the camera based on the players position (and the offset).
-					Vector3 lookAtOffset = Vector3.TransformNormal(new Vector3(0.0f, 0.0f, -1.0f), Matrix.CreateRotationY(currentAngle));
+					Vector3 lookAtOffset = Vector3.TransformNormal(Vector3.Forward, Matrix.CreateRotationY(currentAngle));
 					// The offset starts as -Z rotated by currentAngle. Subtracting it times
 					// planarDistance puts the camera that far behind the player on the x,z plane.
 					Vector3 updatedCameraPosition = player.Position - Vector3.Normalize(lookAtOffset) * planarDistance;
