@@ -269,8 +269,8 @@ namespace Hideout {
 						// Brings an angle outside -pi..pi back by whole turns. Round works on 2pi
 						// steps, so 4 becomes 4 - 2pi, about -2.28.
 						if(playerAngle > MathHelper.Pi || playerAngle < -MathHelper.Pi) {
-							float num = (float)Math.Round(playerAngle / (MathHelper.TwoPi));
-							playerAngle -= num * MathHelper.Pi * 2;
+							float wholeTurns = (float)Math.Round(playerAngle / (MathHelper.TwoPi));
+							playerAngle -= wholeTurns * MathHelper.Pi * 2;
 						}
 						// Otherwise we want to rotate behind the character until we reach the idle angle.
 						// First see if we are within our means to snap back into place.

@@ -74,16 +74,16 @@ namespace Hideout.Intro
             abductionKid.KidState = Kid.KidStateType.Hiding;
             gameObjects.Add(abductionKid);
 
-            Models.ModelType t = Kid.GetPlayerKidType(PlayerInfo.BoxArt);
+            Models.ModelType playerKidType = Kid.GetPlayerKidType(PlayerInfo.BoxArt);
 
-            mainCharacter = new Kid(core, t, new Vector3(208.6492f, 0, 226.7638f), -24.43746f);
+            mainCharacter = new Kid(core, playerKidType, new Vector3(208.6492f, 0, 226.7638f), -24.43746f);
             mainCharacter.KidState = Kid.KidStateType.Hiding;
             gameObjects.Add(mainCharacter);
 
             // The saved kid always uses a model different from the player's kid: kid_kid2 when the
             // player is kid_kid1, otherwise kid_kid1.
-            Models.ModelType t2 = (t == Models.ModelType.kid_kid1 ? Models.ModelType.kid_kid2 : Models.ModelType.kid_kid1);
-            savedKid = new Kid(core, t2, new Vector3(185.7298f, 0, 216.8502f), -22.2468f);
+            Models.ModelType savedKidType = (playerKidType == Models.ModelType.kid_kid1 ? Models.ModelType.kid_kid2 : Models.ModelType.kid_kid1);
+            savedKid = new Kid(core, savedKidType, new Vector3(185.7298f, 0, 216.8502f), -22.2468f);
             savedKid.KidState = Kid.KidStateType.Hiding;
             gameObjects.Add(savedKid);
 
@@ -289,9 +289,9 @@ namespace Hideout.Intro
             if (state == IntroState.UFOMove)
             {
                 state = IntroState.UFOAbduction;
-                List<Kid> l = new List<Kid>();
-                l.Add(abductionKid);
-                ufoManager.CinimaticAbductKid(l);
+                List<Kid> kidsToAbduct = new List<Kid>();
+                kidsToAbduct.Add(abductionKid);
+                ufoManager.CinimaticAbductKid(kidsToAbduct);
                 // Removing with a new delegate works because delegates compare equal by target and
                 // method.
                 ufoManager.OnFinishedMoving -= new EventHandler(ufoManager_OnFinishedMoving);
