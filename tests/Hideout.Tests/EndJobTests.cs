@@ -9,7 +9,7 @@ using Neo = TomShane.Neoforce.Controls;
 
 namespace Hideout.Tests
 {
-    /// <summary>Jobs 8-10: game over, a new high score, the crash screen.</summary>
+    /// <summary>Game over, a new high score, the crash screen.</summary>
     public class EndJobTests
     {
         /// <summary>Main menu -> Start Game -> boy box -> intro skipped -> the level plays.</summary>
@@ -36,7 +36,7 @@ namespace Hideout.Tests
             return GameDriver.Field<Neo.Label>(menu, label).Text;
         }
 
-        // Job 8: the countdown runs out -> game over menu with reason and score -> Restart: a new game at level 1, score 0.
+        // The countdown runs out -> game over menu with reason and score -> Restart: a new game at level 1, score 0.
         [Fact]
         public void TimeRunningOutEndsGameAndRestartStartsANewOne()
         {
@@ -58,7 +58,7 @@ namespace Hideout.Tests
             });
         }
 
-        // Job 8: a worn box falls apart while moving -> a UFO takes it -> "Your box fell apart!" -> Quit: main screen.
+        // A worn box falls apart while moving -> a UFO takes it -> "Your box fell apart!" -> Quit: main screen.
         [Fact]
         public void BoxFallingApartEndsGameAndQuitGoesToMainScreen()
         {
@@ -80,7 +80,7 @@ namespace Hideout.Tests
             });
         }
 
-        // Job 8: a UFO over the moving box detects it fully and beams it up -> "The UFOs have detected you!".
+        // A UFO over the moving box detects it fully and beams it up -> "The UFOs have detected you!".
         [Fact]
         public void UfoDetectingTheMovingBoxEndsGame()
         {
@@ -96,7 +96,7 @@ namespace Hideout.Tests
             });
         }
 
-        // Job 9: a rescue (+100) then a game over beats the empty table -> name typed -> HighScores.sav (SOAP) -> game over menu -> name in High Scores.
+        // A rescue (+100) then a game over beats the empty table -> name typed -> HighScores.sav (SOAP) -> game over menu -> name in High Scores.
         [Fact]
         public void NewHighScoreIsSubmittedSavedAndListed()
         {
@@ -145,7 +145,7 @@ namespace Hideout.Tests
             game.Press(Keys.Space);
         }
 
-        // Job 10: the map file is missing -> the exception escapes the game -> CrashDebugGame draws the message and stack trace.
+        // The map file is missing -> the exception escapes the game -> CrashDebugGame draws the message and stack trace.
         [Fact]
         public void MissingMapShowsCrashScreen()
         {

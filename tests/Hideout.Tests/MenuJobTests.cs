@@ -27,7 +27,7 @@ namespace Hideout.Tests
             game.Press(Keys.Enter);
         }
 
-        // Job 2 (mouse): How to Play shows the keyboard picture when no pad is set up; Close returns.
+        // By mouse: How to Play shows the keyboard picture when no pad is set up; Close returns.
         [Fact]
         public void HowToPlayShowsKeyboardPictureAndCloses()
         {
@@ -46,7 +46,7 @@ namespace Hideout.Tests
             });
         }
 
-        // Job 3 (keyboard): High Scores lists names, levels and scores from HighScores.sav, best first.
+        // By keyboard: High Scores lists names, levels and scores from HighScores.sav, best first.
         [Fact]
         public void HighScoresListsSavedScoresBestFirst()
         {
@@ -73,7 +73,7 @@ namespace Hideout.Tests
             });
         }
 
-        // Job 4 (mouse): Credits shows the credits picture; Close returns to the main menu.
+        // By mouse: Credits shows the credits picture; Close returns to the main menu.
         [Fact]
         public void CreditsShowsAndCloses()
         {
@@ -90,7 +90,7 @@ namespace Hideout.Tests
             });
         }
 
-        // Job 11: debug window -> Model Viewer; W flies, R resets; sidebar rotate, rows, draw type, animations, pause, loop.
+        // Debug window -> Model Viewer; W flies, R resets; sidebar rotate, rows, draw type, animations, pause, loop.
         [Fact]
         public void ModelViewerFlyCameraAndSidebar()
         {

@@ -31,8 +31,8 @@ namespace Hideout.Tests
             return Models.drawableModels[Models.ModelType.otr_box].Model.Meshes[0].Effects[0].Parameters["DiffuseMap"].GetValueTexture2D();
         }
 
-        // Job 5: Start Game -> Back returns; Start Game -> girl box clicked -> intro (Space skips) -> gameplay, girl's box.
-        // (Enter on the focused boy box and Escape skipping run in Play for jobs 6 and 7.)
+        // Start Game -> Back returns; Start Game -> girl box clicked -> intro (Space skips) -> gameplay, girl's box.
+        // (Enter on the focused boy box and Escape skipping run in Play, for the level and pause tests.)
         [Fact]
         public void StartGameChooseBoxIntroThenGameplay()
         {
@@ -50,7 +50,7 @@ namespace Hideout.Tests
             });
         }
 
-        // Job 6: start screen 3 s -> GO -> W moves and wears the box, countdown runs; tape picked up and used;
+        // Start screen 3 s -> GO -> W moves and wears the box, countdown runs; tape picked up and used;
         // two kids rescued (+100 each) -> time bonus -> level complete -> level 2 with more UFOs and kids.
         [Fact]
         public void LevelPlayRescueAndNextLevel()
@@ -120,7 +120,7 @@ namespace Hideout.Tests
             });
         }
 
-        // Job 7: Escape pauses, Resume resumes; focus loss pauses; Quit -> "Are you sure" -> No: pause menu, Yes: main screen.
+        // Escape pauses, Resume resumes; focus loss pauses; Quit -> "Are you sure" -> No: pause menu, Yes: main screen.
         [Fact]
         public void PauseResumeQuitAndFocusLoss()
         {

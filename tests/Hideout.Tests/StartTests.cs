@@ -7,7 +7,7 @@ namespace Hideout.Tests
 {
     public class StartTests
     {
-        // Job 1: splash for about 4 s, then high scores from HighScores.sav, demo screen, music and main menu.
+        // Splash for about 4 s, then high scores from HighScores.sav, demo screen, music and main menu.
         [Fact]
         public void StartShowsSplashThenMainScreenWithDemoAndMenu()
         {
